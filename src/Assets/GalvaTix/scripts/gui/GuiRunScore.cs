@@ -1,0 +1,38 @@
+using UnityEngine;
+using GUILayout = UnityEngine.GUILayout;
+using Resetter = Assets.GalvaTix.scripts.Resetter;
+using Player = Assets.GalvaTix.scripts.Player;
+using Resettable = Assets.GalvaTix.scripts.interfaces.Resettable;
+using ScreenHelper = Assets.GalvaTix.scripts.gui.ScreenHelper;
+
+namespace Assets.GalvaTix.scripts.gui
+{
+    /// <summary>
+    /// Shows the live score while the player is alive.
+    /// </summary>
+    public class GuiRunScore : MonoBehaviour, Resettable
+    {
+
+        private int guiScore = 0;
+
+        void OnGUI()
+        {
+
+            if (!Player.GetInstance().IsDead)
+            {
+                // Score is five per unit of x, offset by 8: x 2 gives (2 + 8) * 5 = 50.
+                this.guiScore = (int)((Player.GetInstance().transform.position.x + 8) * 5);
+                GUILayout.BeginHorizontal(GUILayout.Width(Screen.width));
+                GUILayout.Label("" + guiScore, SkinProvider.Instance.Skin.GetStyle("Score"));
+                GUILayout.Space(ScreenHelper.PercentageToPixelWidth(0.05f));
+                GUILayout.EndHorizontal();
+            }
+        }
+
+        public void Reset()
+        {
+            this.guiScore = 0;
+        }
+
+    }
+}
