@@ -204,7 +204,7 @@ public static class HighscoreSaver
 		}
 	}
 	
-	public static void LoadScores(MonoBehaviour script, TimeSpan time, bool daily)
+	public static void LoadScores(MonoBehaviour script, TimeSpan time, bool daily = false)
 	{
 		script.StartCoroutine(serverGetRequest(script, time, daily));
 	}

@@ -304,7 +304,9 @@ public class HighscoreScreen : Button
     public void OnHighscoreLoaded(List<HighscoreSaver.Highscore> list)
     {
         ScoreHelper.Status status = ScoreHelper.CalculateStatus(list, 0);
-        UpdateScores(status.List, true);
+        // A failed load leaves the list null, which reads "No connection!".
+        if (!status.Message.Equals("Error connecting to server"))
+            UpdateScores(status.List, true);
     }
 
     public void UpdateScores(List<ScoreHelper.PlayerScore> top5, bool weekly)

@@ -84,7 +84,8 @@ public class MainMenuState : MonoBehaviour
 		trophy = status.Trophy;
 		PlayerPrefs.SetInt("trophy", trophy);
 		gameSelectScreen.SetTrophy(trophy);
-		scoreScreen.UpdateScores(status.List, false);
+		if (!status.Message.Equals("Error connecting to server"))
+			scoreScreen.UpdateScores(status.List, false);
 
 		// get my trophies
 		string playerId = PlayerPrefs.GetString("playerid");

@@ -64,9 +64,14 @@ public class ScoreHelper
 
         // With no highscores yet the reported percentage is forced to 100, but the trophy still
         // comes from the computed percentage, so it is idle (3).
-        return new Status(position, curScore, withoutScore ? 100 : percentage, Trophy(percentage), scores, errorMsg.Length == 0, errorMsg);
+        return new Status(position, curScore, withoutScore ? 100 : percentage, Trophy(percentage), scores, errorMsg.Length != 0, errorMsg);
     }
 	
+    /// <summary>
+    /// Trophy values as Trophy returns them.
+    /// </summary>
+    public enum TrophyColours { GOLD, SILVER, BRONCE }
+
     /// <summary>
     /// Calculates the trophy value.
     /// </summary>

@@ -144,6 +144,7 @@ namespace Assets.GalvaTix.scripts {
 				// Walking off a ledge turns the next press into the second jump.
 				if (jumpStatus == JumpStatus.GROUND) {
 					JStatus = JumpStatus.FIRST_RELEASED;
+					SendMessage("OnGroundLose", SendMessageOptions.DontRequireReceiver);
 				}
 			}
 		}
@@ -151,6 +152,7 @@ namespace Assets.GalvaTix.scripts {
 		private void setGrounded() {
 			JStatus = JumpStatus.GROUND;
 			GetComponent<AudioSource>().volume = 1f;
+			SendMessage("OnGroundTouch", SendMessageOptions.DontRequireReceiver);
 			for (int i = 0; i < jumpPower.Length; ++i) {
 					curJumpPower [i] = jumpPower [i];
 			}
@@ -218,6 +220,7 @@ namespace Assets.GalvaTix.scripts {
 			// Any collision restores the ground state, even when a kill happened.
 			JStatus = JumpStatus.GROUND;
 			GetComponent<AudioSource>().volume = 1f;
+			SendMessage("OnGroundTouch", SendMessageOptions.DontRequireReceiver);
 		}
 		
 		private void killCollision(ref Ray2D r, ref RaycastHit2D hit) {
@@ -283,6 +286,7 @@ namespace Assets.GalvaTix.scripts {
 			Destroy (Instantiate (jump.gameObject, transform.position + Vector3.down * 0.5f, Quaternion.Euler(270, 0, 0)), 1f);
 			rigidbody2D.velocity = new Vector2(rigidbody2D.velocity.x, jumpImpulse[ind]);
 			GetComponent<AudioSource>().volume = 0f;
+			SendMessage("OnJumpStart", SendMessageOptions.DontRequireReceiver);
 		}
 		
 		private void calcJumpForce(int jumpForce) {
