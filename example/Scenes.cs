@@ -235,9 +235,9 @@ public static class Scenes
 		obj("RunScore").AddComponent<GuiRunScore>();
 
 		// The start platform reaches to where the generator lays its first piece.
-		GameObject ground = obj("StartGround", 1.5f, -1);
+		GameObject ground = obj("StartGround", 1.5f, -0.75f);
 		ground.tag = "Ground";
-		box(ground, 18, 1);
+		box(ground, 18, 0.5f);
 		LevelGenerator generator = obj("LevelGenerator", 6, 0).AddComponent<LevelGenerator>();
 		box(generator.gameObject, 1, 10);
 		generator.differentElements = new LevelElement[PIECES];
@@ -247,9 +247,9 @@ public static class Scenes
 			piece.endElement = obj("End", 20, 6, piece.gameObject);
 			box(piece.startElement, 0.1f, 0.1f);
 			box(piece.endElement, 0.1f, 0.1f);
-			GameObject floor = obj("Ground", 10, -1, piece.gameObject);
+			GameObject floor = obj("Ground", 10, -0.75f, piece.gameObject);
 			floor.tag = "Ground";
-			box(floor, 20, 1);
+			box(floor, 20, 0.5f);
 			if (i > 0) wall("Wall", 12, (ColorSwitcher.Filter)(i - 1), piece.gameObject);
 			generator.differentElements[i] = piece;
 		}

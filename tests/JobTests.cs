@@ -230,6 +230,7 @@ public class JobTests
 		Scene(Constants.SCENE_TUTORIAL);
 		Do("wait 3");
 		Assert.True(Runner.IsDead);
+		Assert.InRange(Runner.transform.position.x, 6.9f, 7.1f);
 		Assert.Contains("Game Over! | Last checkpoint?", Shown);
 		Do("tap O", "wait 2.2");
 		Assert.False(Runner.IsDead);
