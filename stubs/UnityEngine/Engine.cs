@@ -55,8 +55,8 @@ namespace UnityEngine
 			Time.advance();
 			if (pendingLevel >= 0) load();
 			awake();
-			foreach (MonoBehaviour b in live().Where(b => b.awoken && !b.started && b.enabled)) {
-				if (b.destroyed || b.started || !b.gameObject.activeInHierarchy) continue;
+			// Checked as each is reached, as a Start may disable or destroy another.
+			foreach (MonoBehaviour b in live().Where(b => b.awoken && !b.started && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy)) {
 				b.started = true;
 				Send(b, "Start", null);
 			}
@@ -116,8 +116,7 @@ namespace UnityEngine
 
 		private static void awake()
 		{
-			foreach (MonoBehaviour b in live().Where(b => !b.awoken && b.gameObject.activeInHierarchy)) {
-				if (b.destroyed) continue;
+			foreach (MonoBehaviour b in live().Where(b => !b.awoken && !b.destroyed && b.gameObject.activeInHierarchy)) {
 				b.awoken = true;
 				Send(b, "Awake", null);
 			}

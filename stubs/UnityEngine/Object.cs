@@ -35,7 +35,7 @@ namespace UnityEngine
 		public static Object Instantiate(Object original)
 		{
 			GameObject g = original as GameObject;
-			if (g == null) {
+			if (ReferenceEquals(g, null)) {
 				Object copy = (Object)original.MemberwiseClone();
 				copy.destroyed = false;
 				return copy;

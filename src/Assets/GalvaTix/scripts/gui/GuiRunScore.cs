@@ -15,6 +15,11 @@ namespace Assets.GalvaTix.scripts.gui
 
         private int guiScore = 0;
 
+        void Start()
+        {
+            Resetter.GetInstance().Register(this);
+        }
+
         void OnGUI()
         {
 
