@@ -86,13 +86,12 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		private Dictionary<string, float> floats = new Dictionary<string, float>();
-		public Vector2 mainTextureOffset, mainTextureScale;
 
 		public Material(string name) { this.name = name; }
 		public void SetFloat(string propertyName, float value) { floats[propertyName] = value; }
 		public float GetFloat(string propertyName) { float v; floats.TryGetValue(propertyName, out v); return v; }
-		public void SetTextureOffset(string propertyName, Vector2 offset) { mainTextureOffset = offset; }
-		public void SetTextureScale(string propertyName, Vector2 scale) { mainTextureScale = scale; }
+		public void SetTextureOffset(string propertyName, Vector2 offset) { }
+		public void SetTextureScale(string propertyName, Vector2 scale) { }
 	}
 
 	public class GUIText : Behaviour
@@ -139,7 +138,6 @@ namespace UnityEngine
 
 		/// <summary>Seconds played since Play, running on whatever the time scale.</summary>
 		public float time { get { return startFrame < 0 ? 0 : (Time.frameCount - startFrame) / 60f; } }
-		public bool isPlaying { get { return startFrame >= 0; } }
 
 		public void Play()
 		{

@@ -28,15 +28,13 @@ namespace UnityEngine
 		public Vector2 velocity;
 		public float gravityScale = 1;
 		public bool isKinematic;
-		public float mass = 1;
 
-		public void AddForce(Vector2 force) { velocity += force / mass * Time.deltaTime; }
+		public void AddForce(Vector2 force) { velocity += force * Time.deltaTime; }
 	}
 
 	public struct ContactPoint2D
 	{
 		public Vector2 point;
-		public Vector2 normal;
 	}
 
 	public class Collision2D
@@ -54,7 +52,6 @@ namespace UnityEngine
 	public struct RaycastHit2D
 	{
 		public Collider2D collider;
-		public Vector2 point;
 		public float distance;
 		public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
 	}
@@ -143,7 +140,7 @@ namespace UnityEngine
 				float near = 0, far = distance;
 				Vector2 min = b.min, max = b.max;
 				if (!slab(origin.x, d.x, min.x, max.x, ref near, ref far) || !slab(origin.y, d.y, min.y, max.y, ref near, ref far)) continue;
-				if (near < best.distance) best = new RaycastHit2D { collider = b, distance = near, point = origin + d * near };
+				if (near < best.distance) best = new RaycastHit2D { collider = b, distance = near };
 			}
 			return best.collider != null ? best : new RaycastHit2D();
 		}

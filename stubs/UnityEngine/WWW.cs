@@ -10,14 +10,12 @@ namespace UnityEngine
 		public static Func<string, string> handler;
 
 		private readonly int frame;
-		public string url { get; private set; }
 		public string text { get; private set; }
 		public string error { get; private set; }
 		public bool isDone { get { return Time.frameCount > frame; } }
 
 		public WWW(string url)
 		{
-			this.url = url;
 			frame = Time.frameCount;
 			if (handler == null) {
 				text = string.Empty;
