@@ -13,11 +13,17 @@ static class Play
 	public static List<string> Log = new List<string>();
 	public static HighscoreServer Server;
 
+	static Play() { Engine.Log = Log.Add; }
+
 	public static void Boot(bool online = true)
 	{
 		Log.Clear();
-		Engine.Log = Log.Add;
 		Program.Boot(online);
+		serve(online);
+	}
+
+	private static void serve(bool online)
+	{
 		Server = online ? new HighscoreServer() : null;
 		WWW.handler = online ? Server.Handle : null;
 	}
@@ -34,9 +40,10 @@ static class Play
 	/// <summary>Boots straight into a scene, as Unity's editor plays one.</summary>
 	public static void Scene(int level)
 	{
-		Boot();
+		Log.Clear();
 		Engine.Clear();
 		Scenes.Register();
+		serve(true);
 		Application.LoadLevel(level);
 		Do("wait 0.1");
 	}
