@@ -180,7 +180,7 @@ public class JobTests
 		int score = PlayerPrefs.GetInt("highscores");
 		Assert.Contains("POW!", Shown);
 		Assert.Contains("Game Over! | New Record! | " + score + "m | rank 2", Shown);
-		Assert.Contains("\"name\":\"me|\",\"score\":\"" + score + "\"", Server.Handle("http://h/s/gethighscores.php?table=clementine&limit=9&time=" + Week));
+		Assert.Contains("\"name\":\"me|\",\"score\":\"" + score + "\"", WeeklyOnServer);
 	}
 
 	[Fact]

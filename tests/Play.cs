@@ -67,6 +67,9 @@ static class Play
 			+ "&table=" + (daily ? "clementinedaily&time=" + Today : "clementine&time=" + Week));
 	}
 
+	/// <summary>What the server holds of this week's weekly table.</summary>
+	public static string WeeklyOnServer { get { return Server.Handle("http://h/s/gethighscores.php?table=clementine&limit=9&time=" + Week); } }
+
 	public static T Find<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
 
 	/// <summary>Plays like a player who switches to each wall's colour before it; with jumps, who also

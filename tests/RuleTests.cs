@@ -128,7 +128,7 @@ public class RuleTests
 		Do("wait 0.1");
 		Assert.DoesNotContain("[Handheld] Vibrate", Log);
 		Assert.Contains("Game Over!", Shown);
-		Assert.Equal("{ error: \"No entries found.\" }", Server.Handle("http://h/s/gethighscores.php?table=clementine&limit=9&time=" + Week));
+		Assert.Equal("{ error: \"No entries found.\" }", WeeklyOnServer);
 	}
 
 	[Fact]

@@ -140,7 +140,7 @@ namespace UnityEngine
 
 		/// <summary>Calls the message on the script: a method of that name on its class or a base class,
 		/// of any visibility, the most derived one. Returns whether it has one.</summary>
-		public static bool Send(MonoBehaviour target, string message, object value)
+		internal static bool Send(MonoBehaviour target, string message, object value)
 		{
 			MethodInfo m = find(target.GetType(), message);
 			if (m == null) return false;
