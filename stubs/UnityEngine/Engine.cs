@@ -45,7 +45,7 @@ namespace UnityEngine
 			PlayerPrefs.DeleteAll();
 			AudioListener.volume = 1;
 			Application.loadedLevel = 0;
-			UnityEngine.Random.seed = 0;
+			UnityEngine.Random.seed = Environment.TickCount;
 		}
 
 		internal static void loadLevel(int level) { pendingLevel = level; }
