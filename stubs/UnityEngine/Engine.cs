@@ -74,7 +74,7 @@ namespace UnityEngine
 			GUI.begin();
 			broadcast("OnGUI");
 			foreach (GUIText t in liveComponents().OfType<GUIText>())
-				if (t.enabled && !string.IsNullOrEmpty(t.text)) GUI.record(t.text);
+				if (t.enabled) GUI.record(t.text);
 			ScreenText = GUI.end();
 			foreach (KeyValuePair<Object, float> d in laterDestroys.Where(d => d.Value <= Time.time).ToArray()) {
 				laterDestroys.Remove(d);

@@ -116,14 +116,12 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		private static int currentSeed;
 		private static System.Random generator = new System.Random(0);
 
 		/// <summary>Setting the seed repeats its sequence.</summary>
 		public static int seed
 		{
-			get { return currentSeed; }
-			set { currentSeed = value; generator = new System.Random(value); }
+			set { generator = new System.Random(value); }
 		}
 
 		public static int Range(int min, int max) { return max <= min ? min : generator.Next(min, max); }
