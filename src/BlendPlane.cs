@@ -92,9 +92,12 @@ public class BlendPlane : MonoBehaviour {
 					l.OnBlendPlaneFinished(blendTo == 0f);
 				}
 			}
-			GUI.color = new Color (0.0f, 0.0f, 0.0f, newAlpha);
-			GUI.DrawTexture (new Rect (0.0f, 0.0f, Screen.width, Screen.height), plane, ScaleMode.StretchToFill);
 			curAlpha = newAlpha;
+		}
+		// Drawn while any black is left, so a finished fade to black stays black.
+		if(curAlpha > 0) {
+			GUI.color = new Color (0.0f, 0.0f, 0.0f, curAlpha);
+			GUI.DrawTexture (new Rect (0.0f, 0.0f, Screen.width, Screen.height), plane, ScaleMode.StretchToFill);
 		}
 	}
 

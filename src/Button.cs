@@ -77,8 +77,8 @@ public abstract class Button : MonoBehaviour, TouchListener
         if (!useRelative)
         {
             // Pixel values become fractions of the screen at start, e.g. a 200-pixel width on a
-            // 1000-pixel screen becomes 0.2; x and y stay in pixels.
-            me = new Rect(me.x, me.y, me.width / screen.x, me.height / screen.y);
+            // 1000-pixel screen becomes 0.2.
+            me = new Rect(me.x / screen.x, me.y / screen.y, me.width / screen.x, me.height / screen.y);
         }
 
         guiSkin = SkinProvider.Instance.Skin;

@@ -108,15 +108,15 @@ public class DailyGameOverScreen : GameOverScreen
 
     protected override void updateRank(int percentage, int score)
     {
-        // When the last daily save is more than one day old, the stored daily best is replaced by
+        // When the last daily save was on an earlier day, the stored daily best is replaced by
         // this run's score.
         if (PlayerPrefs.HasKey("highscores_last_daily"))
         {
             string lastDateString = PlayerPrefs.GetString("highscores_last_daily");
             DateTime lastTime = DateTime.Parse(lastDateString);
-            TimeSpan diff = DateTime.Now.Subtract(lastTime);
-            // diff.Days counts whole elapsed days, so a run just after midnight, less than 24
-            // hours after the previous one, does not reset the daily best.
+            TimeSpan diff = DateTime.Now.Date.Subtract(lastTime.Date);
+            // diff.Days counts calendar days, so the first run after midnight resets the daily
+            // best.
             if (diff.Days > 0)
             {
                 PlayerPrefs.SetInt("highscores_daily", score);

@@ -83,7 +83,7 @@ public static class HighscoreSaver
 		{
 			Debug.Log("There was an error posting the high score: " + hs_post.error + " | ");
 		}
-		if(hs_post.isDone)
+		else if(hs_post.isDone)
 		{
 			Debug.Log("Done! " + hs_post.text);
 			script.SendMessage("OnHighscorePosted");
@@ -195,7 +195,7 @@ public static class HighscoreSaver
 					hslist.Add(new Highscore("No highscores yet"));
 				}
 				}
-				else
+				else if(string.IsNullOrEmpty(hs_get.error))
 				{
 					hslist.Add(new Highscore("Error connecting to server"));
 				}
@@ -265,7 +265,7 @@ public static class HighscoreSaver
 						responseList.Add(0.0f);
 					}
 				}
-				else
+				else if(string.IsNullOrEmpty(hs_get.error))
 				{
 					responseList.Add(-1.0f);
 				}

@@ -14,8 +14,8 @@ public class MainMenuState : MonoBehaviour
 	private static bool vocalPlayed = false;
 
     /// <summary>
-    /// On first start, a timestamp string serves as id and default name; parts are not zero-padded,
-    /// so different times can give the same id.
+    /// On first start, a timestamp string serves as id and default name; parts are zero-padded, so
+    /// different times give different ids.
     /// </summary>
     void Awake ()
 	{
@@ -23,7 +23,7 @@ public class MainMenuState : MonoBehaviour
 		if (playerId.Equals(string.Empty)) {
 			//very first start
 			DateTime d = DateTime.Now;
-			playerId = string.Format("{0}{1}{2}{3}{4}{5}{6}",
+			playerId = string.Format("{0}{1:00}{2:00}{3:00}{4:00}{5:00}{6:000}",
 				d.Year, d.Month, d.Day, d.Hour, d.Minute, d.Second, d.Millisecond);
 			PlayerPrefs.SetString("playerid", playerId);
 			PlayerPrefs.SetString("playername", playerId);
@@ -130,7 +130,7 @@ public class MainMenuState : MonoBehaviour
 			Debug.LogWarning("Found new trophy: " + toSave);
 			if (myTrophiesStr.Length != 0)
 				myTrophiesStr += "|";
-			myTrophiesStr += toSave;
+			myTrophiesStr += toSave.ToString("R");
 		}
 		
 		PlayerPrefs.SetString("highscores_my_trophies", myTrophiesStr);

@@ -156,9 +156,9 @@ public class ScoreHelper
     /// </param>
     public static bool LastGameWasThisWeek(string lastGame) {
     	DateTime lastGameDate = DateTime.Parse (lastGame);
-    	TimeSpan diff = DateTime.Now.Subtract (lastGameDate);
-		// DayOfWeek counts from Sunday = 0, so the week starts Sunday; on a Wednesday (3) anything
-		// up to 3 whole days old counts.
+    	TimeSpan diff = DateTime.Now.Date.Subtract (lastGameDate.Date);
+		// DayOfWeek counts from Sunday = 0, so the week starts Sunday; on a Wednesday (3) a game
+		// up to 3 calendar days back, on Sunday, counts.
 		return diff.Days <= (int)DateTime.Now.DayOfWeek;
     }
     

@@ -98,8 +98,8 @@ public class ScoreViewer : MonoBehaviour
 		Debug.Log(scores);
 		var ret = new List<PlayerScore>();
 		foreach (HighscoreSaver.Highscore highscore in loadedScores) {
-			// ignore "error" messages
-            if (highscore.score.Length == 0) continue;
+			// ignore "no highscores" messages; a connection error reads "Error loading scores"
+            if (highscore.score.Length == 0 && !highscore.name.Equals("Error connecting to server")) continue;
 
 			// first name is player id, second name player name
 			string[] split = highscore.name.Split(new char[]{'|'});

@@ -22,6 +22,9 @@ public class JobTests
 		Assert.Contains("[AudioSource] Play music_loop", Log);
 		Assert.NotEqual(string.Empty, PlayerPrefs.GetString("playerid"));
 		Assert.Equal(PlayerPrefs.GetString("playerid"), PlayerPrefs.GetString("playername"));
+		BlendPlane.GetInstance().BlendOut();
+		Do("wait 3");
+		Assert.Contains("[blend]", Shown);
 	}
 
 	[Fact]
@@ -213,11 +216,14 @@ public class JobTests
 	{
 		Scene(Constants.SCENE_DAILY);
 		Post("x|X", 10, true);
+		PlayerPrefs.SetString("highscores_last_daily", System.DateTime.Now.Date.AddSeconds(-1).ToString());
+		PlayerPrefs.SetInt("highscores_daily", 5000);
 		Do("wait 1.5");
 		float[] track = Object.FindObjectsOfType<LevelElement>().Select(e => e.transform.position.x).ToArray();
 		Run(20, false);
 		Do("wait 0.1");
 		int best = PlayerPrefs.GetInt("highscores_daily");
+		Assert.Equal((int)((Runner.transform.position.x + 8) * 5), best);
 		Assert.Contains("Better than 100% | Your best today: " + best + "m", Shown);
 		Assert.Contains("[trophy_gold]", Shown);
 		Do("tap O", "wait 3", "wait 1.5");

@@ -47,6 +47,7 @@ public class RuleTests
 		Assert.False(ScoreHelper.LastGameWasToday(DateTime.Now.AddDays(-1).ToString()));
 		Assert.True(ScoreHelper.LastGameWasThisWeek(DateTime.Now.ToString()));
 		Assert.False(ScoreHelper.LastGameWasThisWeek(DateTime.Now.AddDays(-(int)DateTime.Now.DayOfWeek - 1).ToString()));
+		Assert.False(ScoreHelper.LastGameWasThisWeek(DateTime.Now.Date.AddDays(-(int)DateTime.Now.DayOfWeek).AddSeconds(-1).ToString()));
 		Assert.Equal(new[] { 0.5f, 0.25f }, ScoreHelper.ParseTrophyList("|0.5||0.25|"));
 	}
 
@@ -58,6 +59,10 @@ public class RuleTests
 		Assert.Equal(Player.JumpStatus.FIRST_PRESSED, Runner.jumpStatus);
 		Do("move 0.5 0.5");
 		Assert.Equal(Player.JumpStatus.FIRST_RELEASED, Runner.jumpStatus);
+		Do("lift");
+		new GameObject("PixelJumpButton").AddComponent<JumpButton>().me = new Rect(640, 360, 128, 72);
+		Do("wait 0.05", "touch 0.55 0.55");
+		Assert.Equal(Player.JumpStatus.SECOND_PRESSED, Runner.jumpStatus);
 	}
 
 	[Fact]

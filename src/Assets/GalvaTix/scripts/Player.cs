@@ -224,7 +224,7 @@ namespace Assets.GalvaTix.scripts {
 		}
 		
 		private void killCollision(ref Ray2D r, ref RaycastHit2D hit) {
-			if(!hit.collider.isTrigger) {
+			if(!hit.collider.isTrigger && !isDead) {
 				Debug.DrawRay (r.origin, r.direction);
 				Kill();
 			}
