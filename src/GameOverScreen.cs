@@ -37,7 +37,7 @@ public abstract class GameOverScreen : MonoBehaviour, BlendPlane.BlendPlaneReady
         blendPlane.enabled = true;
 
         // Distance in metres from the player's x position: x 12 gives (12 + 8) * 5 = 100.
-        curScore = (int) ((player.transform.position.x + 8)*5);
+        curScore = (int) ((player.transform.position.x + Constants.DISTANCE_SCORE_OFFSET)*Constants.DISTANCE_SCORE_MULTIPLIER);
         if (curScore > previousBest)
         {
             PlayerPrefs.SetInt("highscores", curScore);
@@ -49,7 +49,7 @@ public abstract class GameOverScreen : MonoBehaviour, BlendPlane.BlendPlaneReady
         // The default window reaches back to the start of the week, measured in whole days since
         // the last weekday-zero.
         TimeSpan todayDuration = TimeSpan.FromDays((int) DateTime.Now.DayOfWeek);
-        bool isDaily = Application.loadedLevel == 4;
+        bool isDaily = Application.loadedLevel == Constants.SCENE_DAILY;
         if (isDaily)
         {
             // On level 4 the window is today's time since midnight, so only today's scores are
@@ -68,7 +68,7 @@ public abstract class GameOverScreen : MonoBehaviour, BlendPlane.BlendPlaneReady
         Debug.Log("posting score: " + curScore);
         HighscoreSaver.PostScore(this,
                                  PlayerPrefs.GetString("playerid") + "|" + PlayerPrefs.GetString("playername"),
-                                 (string.Empty + curScore), Application.loadedLevel == 4);
+                                 (string.Empty + curScore), Application.loadedLevel == Constants.SCENE_DAILY);
     }
 
     public bool IsActive
@@ -156,7 +156,7 @@ public abstract class GameOverScreen : MonoBehaviour, BlendPlane.BlendPlaneReady
         {
             if (quitOnPost)
             {
-                Application.LoadLevel(1);
+                Application.LoadLevel(Constants.SCENE_MENU);
             }
             else
             {
@@ -180,7 +180,7 @@ public abstract class GameOverScreen : MonoBehaviour, BlendPlane.BlendPlaneReady
         {
             if (quitOnPost)
             {
-                Application.LoadLevel(1);
+                Application.LoadLevel(Constants.SCENE_MENU);
             }
             else
             {

@@ -37,7 +37,7 @@ public class GameState : MonoBehaviour, BlendPlane.BlendPlaneReadyListener
 			}
 			// Unregistered before loading so the next scene's blend events do not reach this
 			// destroyed object.
-			Application.LoadLevel(1);
+			Application.LoadLevel(Constants.SCENE_MENU);
 			triggered = false;
 		}
 	}

@@ -7,6 +7,7 @@ using System.Text;
 using System.Globalization;
 
 using MiniJSON;
+using Assets.GalvaTix.scripts;
 
 
 public static class HighscoreSaver
@@ -95,7 +96,7 @@ public static class HighscoreSaver
 		string hash = GetSha1Hash(SECRET_KEY);
 		string table = SQL_SCORE_TABLE;
 		
-		if(Application.loadedLevel == 4)
+		if(Application.loadedLevel == Constants.SCENE_DAILY)
 		{
 			table = SQL_SCORE_TABLE_DAILY;
 		}

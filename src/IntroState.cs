@@ -32,7 +32,7 @@ public class IntroState : MonoBehaviour, BlendPlane.BlendPlaneReadyListener
 	{
 		if (!blendIn) {
 			BlendPlane.GetInstance().Unregister(this);
-			Application.LoadLevel(1);
+			Application.LoadLevel(Constants.SCENE_MENU);
 			// Called right after LoadLevel, which finishes at end of frame, so "Vocals" must exist
 			// in this scene and persist.
 			GameObject.Find("Vocals").GetComponent<ClementineVocals>().play();

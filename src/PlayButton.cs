@@ -1,4 +1,5 @@
 using UnityEngine;
+using Assets.GalvaTix.scripts;
 
 /// <summary>
 /// Starts the main game: blends the screen out, then loads scene 3 once the blend finishes.
@@ -50,9 +51,9 @@ public class PlayButton : Button, BlendPlane.BlendPlaneReadyListener
         // Unregisters first so a later blend does not load the scene again; an already loaded
         // scene 3 is not reloaded.
         BlendPlane.GetInstance().Unregister(this);
-        if (Application.loadedLevel != 3)
+        if (Application.loadedLevel != Constants.SCENE_GAME)
         {
-            Application.LoadLevel(3);
+            Application.LoadLevel(Constants.SCENE_GAME);
         }
 
     }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using InputController = Assets.GalvaTix.scripts.InputController;
+using Constants = Assets.GalvaTix.scripts.Constants;
 
 /// <summary>
 /// Starts the daily game: blends the screen out, then loads scene 4.
@@ -48,9 +49,9 @@ public class PlayDailyButton : Button, BlendPlane.BlendPlaneReadyListener
     {
         // Unregisters first; scene 4 is loaded only when not already active.
         BlendPlane.GetInstance().Unregister(this);
-        if (Application.loadedLevel != 4)
+        if (Application.loadedLevel != Constants.SCENE_DAILY)
         {
-            Application.LoadLevel(4);
+            Application.LoadLevel(Constants.SCENE_DAILY);
         }
     }
 }

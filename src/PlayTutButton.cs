@@ -1,5 +1,6 @@
 using UnityEngine;
 using InputController = Assets.GalvaTix.scripts.InputController;
+using Constants = Assets.GalvaTix.scripts.Constants;
 
 /// <summary>
 /// Starts the tutorial: blends the screen out, then loads scene 2.
@@ -45,9 +46,9 @@ public class PlayTutButton : Button, BlendPlane.BlendPlaneReadyListener
     {
         // Unregisters first; scene 2 is loaded only when not already active.
         BlendPlane.GetInstance().Unregister(this);
-        if (Application.loadedLevel != 2)
+        if (Application.loadedLevel != Constants.SCENE_TUTORIAL)
         {
-            Application.LoadLevel(2);
+            Application.LoadLevel(Constants.SCENE_TUTORIAL);
         }
 
     }

@@ -62,7 +62,7 @@ public class QuitButton : Button,BlendPlane.BlendPlaneReadyListener,Resettable {
   public void OnBlendPlaneFinished(bool blendIn){
     BlendPlane.GetInstance().Unregister(this);
     // Loads scene 1 only when it isn't already the current scene.
-    if (Application.loadedLevel != 1)
-      Application.LoadLevel (1);
+    if (Application.loadedLevel != Constants.SCENE_MENU)
+      Application.LoadLevel (Constants.SCENE_MENU);
   }
 }

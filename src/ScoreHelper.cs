@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
+using Assets.GalvaTix.scripts;
 
 /// <summary>
 /// Static helpers that turn a downloaded highscore list into the player's rank, percentile and
@@ -85,11 +86,11 @@ public class ScoreHelper
     {
         // Thresholds are inclusive: 95 gives gold (0), 94 gives 1, 55 gives 1, 54 gives 2, 19
         // gives idle (3).
-        if (percentage >= 95)
+        if (percentage >= Constants.TROPHY_GOLD)
             return 0;
-        else if (percentage >= 55)
+        else if (percentage >= Constants.TROPHY_SILVER)
             return 1;
-        else if (percentage >= 20)
+        else if (percentage >= Constants.TROPHY_BRONZE)
             return 2;
         else
             return 3;

@@ -74,7 +74,7 @@ public class TutorialGameOverScreen : GameOverScreen
             if (quitOnPost)
             {
                 BlendPlane.GetInstance().Unregister(this);
-                Application.LoadLevel(1);
+                Application.LoadLevel(Constants.SCENE_MENU);
             }
             else
             {
@@ -82,7 +82,7 @@ public class TutorialGameOverScreen : GameOverScreen
                 {
                     Debug.LogWarning("Blendplane finished, loading game from tutorial");
                     BlendPlane.GetInstance().Unregister(this);
-                    Application.LoadLevel(3);
+                    Application.LoadLevel(Constants.SCENE_GAME);
                 }
                 else
                 {

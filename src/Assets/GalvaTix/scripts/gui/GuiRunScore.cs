@@ -26,7 +26,7 @@ namespace Assets.GalvaTix.scripts.gui
             if (!Player.GetInstance().IsDead)
             {
                 // Score is five per unit of x, offset by 8: x 2 gives (2 + 8) * 5 = 50.
-                this.guiScore = (int)((Player.GetInstance().transform.position.x + 8) * 5);
+                this.guiScore = (int)((Player.GetInstance().transform.position.x + Constants.DISTANCE_SCORE_OFFSET) * Constants.DISTANCE_SCORE_MULTIPLIER);
                 GUILayout.BeginHorizontal(GUILayout.Width(Screen.width));
                 GUILayout.Label("" + guiScore, SkinProvider.Instance.Skin.GetStyle("Score"));
                 GUILayout.Space(ScreenHelper.PercentageToPixelWidth(0.05f));

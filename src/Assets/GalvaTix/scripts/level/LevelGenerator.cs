@@ -39,7 +39,7 @@ namespace Assets.GalvaTix.scripts.level
         {
             // Scene 4 is the daily challenge; a date seed such as 20240305 gives every player the
             // same track that day.
-            this.isDaily = Application.loadedLevel == 4;
+            this.isDaily = Application.loadedLevel == Constants.SCENE_DAILY;
             if (this.isDaily)
             {
                 string month = string.Empty + DateTime.Today.Month;
