@@ -1,4 +1,5 @@
 using System;
+using Assets.GalvaTix.scripts;
 using Assets.GalvaTix.scripts.gui;
 using UnityEngine;
 
@@ -31,9 +32,9 @@ public class DailyGameOverScreen : GameOverScreen
         nameStyle = skin.GetStyle("PlayerName");
         countStyle = skin.GetStyle("Count");
 
-        if (PlayerPrefs.HasKey("trophy"))
+        if (PlayerPrefs.HasKey(Constants.PLAYER_PREVS_CURRENT_TROPHY))
         {
-            currentTrophy = PlayerPrefs.GetInt("trophy");
+            currentTrophy = PlayerPrefs.GetInt(Constants.PLAYER_PREVS_CURRENT_TROPHY);
             Debug.LogWarning("Setting currenttrophy to " + currentTrophy + " in start");
         }
 
@@ -110,16 +111,16 @@ public class DailyGameOverScreen : GameOverScreen
     {
         // When the last daily save was on an earlier day, the stored daily best is replaced by
         // this run's score.
-        if (PlayerPrefs.HasKey("highscores_last_daily"))
+        if (PlayerPrefs.HasKey(Constants.PLAYER_PREVS_LAST_DAILY))
         {
-            string lastDateString = PlayerPrefs.GetString("highscores_last_daily");
+            string lastDateString = PlayerPrefs.GetString(Constants.PLAYER_PREVS_LAST_DAILY);
             DateTime lastTime = DateTime.Parse(lastDateString);
             TimeSpan diff = DateTime.Now.Date.Subtract(lastTime.Date);
             // diff.Days counts calendar days, so the first run after midnight resets the daily
             // best.
             if (diff.Days > 0)
             {
-                PlayerPrefs.SetInt("highscores_daily", score);
+                PlayerPrefs.SetInt(Constants.PLAYER_PREVS_DAILY_HIGHSCORES, score);
                 personalDailyHighscore = score;
                 updatePlayerPrefs(percentage, score);
             }
@@ -127,11 +128,11 @@ public class DailyGameOverScreen : GameOverScreen
         
         // The timestamp is always rewritten, even on the first daily run, so the next call can
         // compare against it.
-        PlayerPrefs.SetString("highscores_last_daily", DateTime.Now.ToShortDateString() + " " + DateTime.Now.ToShortTimeString());
+        PlayerPrefs.SetString(Constants.PLAYER_PREVS_LAST_DAILY, DateTime.Now.ToShortDateString() + " " + DateTime.Now.ToShortTimeString());
 
-        if (PlayerPrefs.HasKey("highscores_daily"))
+        if (PlayerPrefs.HasKey(Constants.PLAYER_PREVS_DAILY_HIGHSCORES))
         {
-            personalDailyHighscore = PlayerPrefs.GetInt("highscores_daily");
+            personalDailyHighscore = PlayerPrefs.GetInt(Constants.PLAYER_PREVS_DAILY_HIGHSCORES);
         }
 
         // Runs even after the reset branch; with the best already equal to score it only refreshes
@@ -144,13 +145,13 @@ public class DailyGameOverScreen : GameOverScreen
         // Uses <= so an equal score still rewrites the stored value.
         if (personalDailyHighscore <= score)
         {
-            PlayerPrefs.SetInt("highscores_daily", score);
+            PlayerPrefs.SetInt(Constants.PLAYER_PREVS_DAILY_HIGHSCORES, score);
             personalDailyHighscore = score;
         }
 
         // The stored trophy comes from the daily best, while the one shown below comes from this
         // run's percentage.
-        PlayerPrefs.SetInt("trophy", ScoreHelper.Trophy(personalDailyHighscore));
+        PlayerPrefs.SetInt(Constants.PLAYER_PREVS_CURRENT_TROPHY, ScoreHelper.Trophy(personalDailyHighscore));
         
         Debug.LogWarning("Getting trophy: " + personalDailyHighscore + " " + getPercentage(personalDailyHighscore));
         currentTrophy = ScoreHelper.Trophy(percentage);

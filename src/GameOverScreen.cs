@@ -40,7 +40,7 @@ public abstract class GameOverScreen : MonoBehaviour, BlendPlane.BlendPlaneReady
         curScore = (int) ((player.transform.position.x + Constants.DISTANCE_SCORE_OFFSET)*Constants.DISTANCE_SCORE_MULTIPLIER);
         if (curScore > previousBest)
         {
-            PlayerPrefs.SetInt("highscores", curScore);
+            PlayerPrefs.SetInt(Constants.PLAYER_PREVS_PERSONAL_HIGHSCORE, curScore);
             previousBest = curScore;
             beatLast = true;
         }
@@ -67,7 +67,7 @@ public abstract class GameOverScreen : MonoBehaviour, BlendPlane.BlendPlaneReady
         isPosting = true;
         Debug.Log("posting score: " + curScore);
         HighscoreSaver.PostScore(this,
-                                 PlayerPrefs.GetString("playerid") + "|" + PlayerPrefs.GetString("playername"),
+                                 PlayerPrefs.GetString(Constants.PLAYER_PREVS_ID) + "|" + PlayerPrefs.GetString(Constants.PLAYER_PREVS_SETTINGS_NAME),
                                  (string.Empty + curScore), Application.loadedLevel == Constants.SCENE_DAILY);
     }
 
@@ -92,9 +92,9 @@ public abstract class GameOverScreen : MonoBehaviour, BlendPlane.BlendPlaneReady
 
         skin = SkinProvider.Instance.Skin;
 
-        if (PlayerPrefs.HasKey("highscores"))
+        if (PlayerPrefs.HasKey(Constants.PLAYER_PREVS_PERSONAL_HIGHSCORE))
         {
-            previousBest = PlayerPrefs.GetInt("highscores");
+            previousBest = PlayerPrefs.GetInt(Constants.PLAYER_PREVS_PERSONAL_HIGHSCORE);
         }
     }
 

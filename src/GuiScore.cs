@@ -1,4 +1,5 @@
 using UnityEngine;
+using Assets.GalvaTix.scripts;
 
 /// <summary>
 /// One leaderboard row built from three child GUITexts found by name.
@@ -41,7 +42,7 @@ public class GuiScore : MonoBehaviour
     public void UpdateText(int rank, string name, string playerId, int points)
     {
         // The local player's row is highlighted yellow.
-        if (playerId.Equals(PlayerPrefs.GetString("playerid")))
+        if (playerId.Equals(PlayerPrefs.GetString(Constants.PLAYER_PREVS_ID)))
         {
             this.rank.color = Color.yellow;
             this.guiName.color = Color.yellow;

@@ -51,7 +51,7 @@ public static class HighscoreSaver
 
 	public static void PostScore(MonoBehaviour script, string name, string score, bool daily)
 	{
-		if(PlayerPrefs.HasKey("submission"))
+		if(PlayerPrefs.HasKey(Constants.PLAYER_PREVS_SETTINGS_SUBMISSION))
 		{
 			script.SendMessage("OnHighscorePosted");
 			return;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Assets.GalvaTix.scripts;
 using Assets.GalvaTix.scripts.gui;
 using UnityEngine;
 
@@ -98,7 +99,7 @@ public class HighscoreScreen : Button
             for (int i = 0; i < scores.Length; i++)
             {
                 SimpleScore score = scores[i];
-                string counter = PlayerPrefs.GetString("playerid");
+                string counter = PlayerPrefs.GetString(Constants.PLAYER_PREVS_ID);
                 // Marks the local player's row by comparing stored ids.
                 writeScoreLine(score.Rank, score.Name, score.Score, counter.Equals(score.Id));
             }
@@ -218,9 +219,9 @@ public class HighscoreScreen : Button
         // Only the weekly list is requested here; the window reaches back to the start of the
         // week.
         HighscoreSaver.LoadScores(this, TimeSpan.FromDays((int) DateTime.Now.DayOfWeek));
-        if (PlayerPrefs.HasKey("highscores"))
+        if (PlayerPrefs.HasKey(Constants.PLAYER_PREVS_PERSONAL_HIGHSCORE))
         {
-            myBest = PlayerPrefs.GetInt("highscores");
+            myBest = PlayerPrefs.GetInt(Constants.PLAYER_PREVS_PERSONAL_HIGHSCORE);
         }
         // The board starts at 1.4 screen heights and grows as scores arrive.
         highscoreAreaHeight = Screen.height*1.4f;
@@ -340,7 +341,7 @@ public class HighscoreScreen : Button
 
     public void UpdateTrophies()
     {
-        List<float> dailyList = ScoreHelper.ParseTrophyList(PlayerPrefs.GetString("highscores_my_trophies"));
+        List<float> dailyList = ScoreHelper.ParseTrophyList(PlayerPrefs.GetString(Constants.PLAYER_PREVS_TROPHY_LIST));
         int gold = 0;
         int silver = 0;
         int bronce = 0;

@@ -10,8 +10,8 @@ public class IntroState : MonoBehaviour, BlendPlane.BlendPlaneReadyListener
 	/// A stored volume is applied before anything plays.
 	/// </summary>
 	void Start() {
-		if (PlayerPrefs.HasKey("volume")) {
-			AudioListener.volume = PlayerPrefs.GetFloat("volume");
+		if (PlayerPrefs.HasKey(Constants.PLAYER_PREVS_SETTINGS_VOLUME)) {
+			AudioListener.volume = PlayerPrefs.GetFloat(Constants.PLAYER_PREVS_SETTINGS_VOLUME);
 		}
 		BlendPlane.GetInstance().Register(this);
 	}

@@ -19,14 +19,14 @@ public class MainMenuState : MonoBehaviour
     /// </summary>
     void Awake ()
 	{
-    	string playerId = PlayerPrefs.GetString("playerid");
+    	string playerId = PlayerPrefs.GetString(Constants.PLAYER_PREVS_ID);
 		if (playerId.Equals(string.Empty)) {
 			//very first start
 			DateTime d = DateTime.Now;
 			playerId = string.Format("{0}{1:00}{2:00}{3:00}{4:00}{5:00}{6:000}",
 				d.Year, d.Month, d.Day, d.Hour, d.Minute, d.Second, d.Millisecond);
-			PlayerPrefs.SetString("playerid", playerId);
-			PlayerPrefs.SetString("playername", playerId);
+			PlayerPrefs.SetString(Constants.PLAYER_PREVS_ID, playerId);
+			PlayerPrefs.SetString(Constants.PLAYER_PREVS_SETTINGS_NAME, playerId);
 		}
 	}
     
@@ -57,7 +57,7 @@ public class MainMenuState : MonoBehaviour
 		
 		//set T to debug remove trophies
 		if (Input.GetKey (KeyCode.T)) {
-			PlayerPrefs.DeleteKey("highscores_my_trophies");
+			PlayerPrefs.DeleteKey(Constants.PLAYER_PREVS_TROPHY_LIST);
 		}
 	}
 	
@@ -69,12 +69,12 @@ public class MainMenuState : MonoBehaviour
         int trophy = 3;
 
 		// daily
-		if (PlayerPrefs.HasKey("highscores_last_daily")) {
+		if (PlayerPrefs.HasKey(Constants.PLAYER_PREVS_LAST_DAILY)) {
 			// A daily score from an earlier day is cleared rather than ranked.
-			if (ScoreHelper.LastGameWasToday(PlayerPrefs.GetString("highscores_last_daily"))) {
-				dailyScore = PlayerPrefs.GetInt("highscores_daily");
+			if (ScoreHelper.LastGameWasToday(PlayerPrefs.GetString(Constants.PLAYER_PREVS_LAST_DAILY))) {
+				dailyScore = PlayerPrefs.GetInt(Constants.PLAYER_PREVS_DAILY_HIGHSCORES);
 			} else {
-				PlayerPrefs.SetInt("highscores_daily", 0);
+				PlayerPrefs.SetInt(Constants.PLAYER_PREVS_DAILY_HIGHSCORES, 0);
 			}
 		}
 		ScoreHelper.Status status = ScoreHelper.CalculateStatus(list, dailyScore);
@@ -82,13 +82,13 @@ public class MainMenuState : MonoBehaviour
 		// display daily today trophies
 
 		trophy = status.Trophy;
-		PlayerPrefs.SetInt("trophy", trophy);
+		PlayerPrefs.SetInt(Constants.PLAYER_PREVS_CURRENT_TROPHY, trophy);
 		gameSelectScreen.SetTrophy(trophy);
 		if (!status.Message.Equals("Error connecting to server"))
 			scoreScreen.UpdateScores(status.List, false);
 
 		// get my trophies
-		string playerId = PlayerPrefs.GetString("playerid");
+		string playerId = PlayerPrefs.GetString(Constants.PLAYER_PREVS_ID);
 		// Trophy loading is chained after the score callback, so OnTrophiesLoaded always follows
 		// it.
 		HighscoreSaver.GetTrophies(this, playerId);
@@ -100,7 +100,7 @@ public class MainMenuState : MonoBehaviour
 		
 		// Stored trophies are percentages joined with '|'.
 		Stack<float> myTrophies = new Stack<float>();
-		string myTrophiesStr = PlayerPrefs.GetString("highscores_my_trophies");
+		string myTrophiesStr = PlayerPrefs.GetString(Constants.PLAYER_PREVS_TROPHY_LIST);
 		string[] myTrophiesArr = myTrophiesStr.Split(new char[]{'|'});
 		foreach (string s in myTrophiesArr) {
 			if (!s.Equals(string.Empty)) {
@@ -133,7 +133,7 @@ public class MainMenuState : MonoBehaviour
 			myTrophiesStr += toSave.ToString("R");
 		}
 		
-		PlayerPrefs.SetString("highscores_my_trophies", myTrophiesStr);
+		PlayerPrefs.SetString(Constants.PLAYER_PREVS_TROPHY_LIST, myTrophiesStr);
 		trophyScreen.AddPercentages(newPercentages);
 		scoreScreen.UpdateTrophies();
 	}

@@ -68,9 +68,9 @@ public class PauseScreen : Button
         else if (!pause)
         {
             // Resuming the app restores volume, but the game stays frozen until the player taps.
-            if (PlayerPrefs.HasKey("volume"))
+            if (PlayerPrefs.HasKey(Constants.PLAYER_PREVS_SETTINGS_VOLUME))
             {
-                AudioListener.volume = PlayerPrefs.GetFloat("volume");
+                AudioListener.volume = PlayerPrefs.GetFloat(Constants.PLAYER_PREVS_SETTINGS_VOLUME);
             }
             else
             {

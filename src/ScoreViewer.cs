@@ -125,7 +125,7 @@ public class ScoreViewer : MonoBehaviour
 			guiTitle.text = "Weekly top 5";
 		}
 		
-		myRank = findRank(PlayerPrefs.GetString("playerid"));
+		myRank = findRank(PlayerPrefs.GetString(Constants.PLAYER_PREVS_ID));
 		
 		if (myRank == -1) {
 			playerText.text = "Race now!";

@@ -1,3 +1,4 @@
+using Assets.GalvaTix.scripts;
 using Assets.GalvaTix.scripts.gui;
 using UnityEngine;
 
@@ -100,8 +101,8 @@ public class SettingsScreen : MonoBehaviour
 
     public void Save()
     {
-        PlayerPrefs.SetString("playername", this.tempName);
-        PlayerPrefs.SetFloat("volume", this.volume);
+        PlayerPrefs.SetString(Constants.PLAYER_PREVS_SETTINGS_NAME, this.tempName);
+        PlayerPrefs.SetFloat(Constants.PLAYER_PREVS_SETTINGS_VOLUME, this.volume);
         switchState(false);
         // The saved values become the new revert point for the next Disable.
         prevName = tempName;
@@ -111,14 +112,14 @@ public class SettingsScreen : MonoBehaviour
     void Start()
     {
         // restore things
-        if (PlayerPrefs.HasKey("volume"))
+        if (PlayerPrefs.HasKey(Constants.PLAYER_PREVS_SETTINGS_VOLUME))
         {
-            this.volume = PlayerPrefs.GetFloat("volume");
+            this.volume = PlayerPrefs.GetFloat(Constants.PLAYER_PREVS_SETTINGS_VOLUME);
         }
         this.prevVolume = this.volume;
         // Starts hidden; Enable must be called to show the screen.
         enabled = false;
-        this.tempName = PlayerPrefs.GetString("playername");
+        this.tempName = PlayerPrefs.GetString(Constants.PLAYER_PREVS_SETTINGS_NAME);
         this.prevName = tempName;
         this.guiSkin = SkinProvider.Instance.Skin;
         foreach (Button b in this.buttonsToEnable)

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Assets.GalvaTix.scripts;
 
 /// <summary>
 /// Stores a setting in PlayerPrefs as present or absent; an absent key counts as on.
@@ -35,10 +36,10 @@ public class ToggleSettingButton : Button
         switch (toToggle)
         {
             case Setting.SUBMISSION:
-                setting = "submission";
+                setting = Constants.PLAYER_PREVS_SETTINGS_SUBMISSION;
                 break;
             case Setting.VIBRATION:
-                setting = "vibration";
+                setting = Constants.PLAYER_PREVS_SETTINGS_VIBRATION;
                 break;
         }
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Assets.GalvaTix.scripts;
 using Assets.GalvaTix.scripts.gui;
 
 /// <summary>
@@ -92,23 +93,23 @@ public class WeeklyGameOverScreen : GameOverScreen
 
     protected override void updateRank(int percentage, int score)
     {
-        if (PlayerPrefs.HasKey("highscores_last_weekly"))
+        if (PlayerPrefs.HasKey(Constants.PLAYER_PREVS_LAST_WEEKLY))
         {
-            string lastHighscore = PlayerPrefs.GetString("highscores_last_weekly");
+            string lastHighscore = PlayerPrefs.GetString(Constants.PLAYER_PREVS_LAST_WEEKLY);
             // A new week starts the best over at this score, even if lower than last week's.
             if (!ScoreHelper.LastGameWasThisWeek(lastHighscore))
             {
-                PlayerPrefs.SetInt("highscores_weekly", score);
+                PlayerPrefs.SetInt(Constants.PLAYER_PREVS_WEEKLY_HIGHSCORES, score);
                 this.personalWeeklyHighscore = score; // for this session reset value as well
                 this.updatePlayerPrefs(percentage, score);
             }
         }
         // Stamps the time after the week check so the check compares against the previous game.
-        PlayerPrefs.SetString("highscores_last_weekly", System.DateTime.Now.ToShortDateString() + " " + System.DateTime.Now.ToShortTimeString());
+        PlayerPrefs.SetString(Constants.PLAYER_PREVS_LAST_WEEKLY, System.DateTime.Now.ToShortDateString() + " " + System.DateTime.Now.ToShortTimeString());
 
-        if (PlayerPrefs.HasKey("highscores_weekly"))
+        if (PlayerPrefs.HasKey(Constants.PLAYER_PREVS_WEEKLY_HIGHSCORES))
         {
-            personalWeeklyHighscore = PlayerPrefs.GetInt("highscores_weekly");
+            personalWeeklyHighscore = PlayerPrefs.GetInt(Constants.PLAYER_PREVS_WEEKLY_HIGHSCORES);
         }
         this.updatePlayerPrefs(percentage, score);
     }
@@ -118,7 +119,7 @@ public class WeeklyGameOverScreen : GameOverScreen
         // Equal scores also overwrite, which is harmless; a lower score leaves the best unchanged.
         if (personalWeeklyHighscore <= score)
         {
-            PlayerPrefs.SetInt("highscores_weekly", score);
+            PlayerPrefs.SetInt(Constants.PLAYER_PREVS_WEEKLY_HIGHSCORES, score);
             personalWeeklyHighscore = score;
         }
     }

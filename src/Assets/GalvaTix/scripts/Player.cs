@@ -56,7 +56,7 @@ namespace Assets.GalvaTix.scripts {
 		private bool isDead;
 		void Awake() {
 			if(singleton != null) {
-				Debug.LogWarning("[Player] Start: There's already an instance. Disabling...");
+				Debug.LogWarning(LOG_PREFIX + "Start: There's already an instance. Disabling...");
 				enabled = false;
 			}
 			else {
