@@ -109,23 +109,23 @@ public abstract class Button : MonoBehaviour, TouchListener
                 r.height * screen.y);
     }
 
-    public void OnTouchDown(int b)
+    public void OnTouchDown(int fingerId)
     {
         // IsTouched is true whenever no finger owns the button yet, even if the button is
         // inactive.
         isTouched = myFingerId == -1;
         if (myFingerId == -1 && buttonActive)
         {
-            myFingerId = b;
+            myFingerId = fingerId;
             onButtonDown();
         }
     }
 
-    public void OnTouchUp(int b)
+    public void OnTouchUp(int fingerId)
     {
         isTouched = false;
         // Only the finger that pressed can release, and the sound plays on release.
-        if (myFingerId == b && buttonActive)
+        if (myFingerId == fingerId && buttonActive)
         {
             myFingerId = -1;
             onButtonUp();

@@ -99,9 +99,9 @@ public class HighscoreScreen : Button
             for (int i = 0; i < scores.Length; i++)
             {
                 SimpleScore score = scores[i];
-                string counter = PlayerPrefs.GetString(Constants.PLAYER_PREVS_ID);
+                string playerId = PlayerPrefs.GetString(Constants.PLAYER_PREVS_ID);
                 // Marks the local player's row by comparing stored ids.
-                writeScoreLine(score.Rank, score.Name, score.Score, counter.Equals(score.Id));
+                writeScoreLine(score.Rank, score.Name, score.Score, playerId.Equals(score.Id));
             }
         }
     }

@@ -36,11 +36,11 @@ public class Switchable : MonoBehaviour, Assets.GalvaTix.scripts.interfaces.Rese
 
 	private void switchColor() {
 		curFilter = ColorSwitcher.CurrentFilter;
-		bool other = curFilter == myColor;
-		float alpha = other?0.3f : 1;
+		bool filtered = curFilter == myColor;
+		float alpha = filtered?0.3f : 1;
 		foreach(SpriteRenderer l in renderers) {
 			l.color = new Color(l.color.r, l.color.g, l.color.b, alpha);
-			l.GetComponent<BoxCollider2D>().isTrigger = other;
+			l.GetComponent<BoxCollider2D>().isTrigger = filtered;
 		}
 	}
 

@@ -97,11 +97,11 @@ public class TrophyScreen : MonoBehaviour
             b.Enabled = false;
         }
 
-        GUITexture text = GetComponent<GUITexture>();
-        text.enabled = false;
+        GUITexture backgroundTexture = GetComponent<GUITexture>();
+        backgroundTexture.enabled = false;
         // Zero-size inset at the screen centre; alpha 0.4 makes the backdrop translucent.
-        text.pixelInset = new Rect(Screen.width / 2f, Screen.height / 2f, 0, 0);
-        text.color = new Color(text.color.r, text.color.g, text.color.b, 0.4f);
+        backgroundTexture.pixelInset = new Rect(Screen.width / 2f, Screen.height / 2f, 0, 0);
+        backgroundTexture.color = new Color(backgroundTexture.color.r, backgroundTexture.color.g, backgroundTexture.color.b, 0.4f);
         this.trophyPosition = getResRect(this.trophyPosition);
     }
 

@@ -289,18 +289,18 @@ namespace Assets.GalvaTix.scripts {
 			SendMessage("OnJumpStart", SendMessageOptions.DontRequireReceiver);
 		}
 		
-		private void calcJumpForce(int jumpForce) {
+		private void calcJumpForce(int ind) {
 			// Holding adds JUMP_POWER per frame until that jump's budget of seconds is spent.
-			if(curJumpPower[jumpForce] > 0) {
-				float t = curJumpPower[jumpForce] - Time.deltaTime;
+			if(curJumpPower[ind] > 0) {
+				float t = curJumpPower[ind] - Time.deltaTime;
 				if(t <= 0) {
 					// The last partial step runs with the remaining budget, then the budget hits
 					// zero.
-					t = curJumpPower[jumpForce];
-					curJumpPower[jumpForce] = 0;
+					t = curJumpPower[ind];
+					curJumpPower[ind] = 0;
 				}
 				else {
-					curJumpPower[jumpForce] = t;
+					curJumpPower[ind] = t;
 				}
 				rigidbody2D.velocity += Vector2.up * JUMP_POWER;
 			}

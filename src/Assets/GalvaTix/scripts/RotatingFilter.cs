@@ -18,7 +18,7 @@ namespace Assets.GalvaTix.scripts {
 			Resetter.GetInstance().Register(this);
 			curColor = ColorSwitcher.CurrentFilter;
 			startColor = curColor;
-			targetRotation = filterToRad(curColor);
+			targetRotation = filterToDegrees(curColor);
 		}
 		
 		// Update is called once per frame
@@ -30,22 +30,22 @@ namespace Assets.GalvaTix.scripts {
 			// Also follows filter changes made without the listener call, such as a reset.
 			if(curColor != ColorSwitcher.CurrentFilter) {
 				curColor = ColorSwitcher.CurrentFilter;
-				targetRotation = filterToRad(curColor);
+				targetRotation = filterToDegrees(curColor);
 			}
 		}
 
 		public void OnColorSwitch(ColorSwitcher.Filter col) {
 			if(col != curColor) {
-				targetRotation = filterToRad(col);
+				targetRotation = filterToDegrees(col);
 				curColor = col;
 				playSound();
 			}
 		}
 		
 		/// <summary>
-		/// Returns degrees despite the name; -1 is unreachable for the three filters.
+		/// -1 is unreachable for the three filters.
 		/// </summary>
-		private int filterToRad(ColorSwitcher.Filter col) {
+		private int filterToDegrees(ColorSwitcher.Filter col) {
 			switch(col) {
 			case ColorSwitcher.Filter.RED:
 				return 0;
@@ -68,7 +68,7 @@ namespace Assets.GalvaTix.scripts {
 		}
 
 		public void Reset() {
-			targetRotation = filterToRad(startColor);
+			targetRotation = filterToDegrees(startColor);
 		}
 	}
 }

@@ -61,9 +61,9 @@ namespace Assets.GalvaTix.scripts.level
             }
             // Gap grows with the player's current speed, e.g. speed 10 and factor 1 gives an
             // 8-unit gap.
-            float speed = Player.GetInstance().CurrentSpeed * Constants.JUMP_DISTANCE_FACTOR * lastDistanceFactor;
+            float distance = Player.GetInstance().CurrentSpeed * Constants.JUMP_DISTANCE_FACTOR * lastDistanceFactor;
             // z is fixed at 1 for every placed piece.
-            Vector3 pos = new Vector3(x + speed, transform.position.y, 1f);
+            Vector3 pos = new Vector3(x + distance, transform.position.y, 1f);
             this.transform.position = pos;
             // The first child stays at its local offset; each later child follows the one before
             // it.
