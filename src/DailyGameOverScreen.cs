@@ -11,10 +11,6 @@ public class DailyGameOverScreen : GameOverScreen
 {
     private const string LOG_PREFIX = "[ScoreHandler]: ";
 
-    public DailyGameOverScreen()
-    {
-    }
-
     private GUIStyle titleStyle;
 
     private GUIStyle nameStyle;

@@ -17,10 +17,6 @@ public class TutorialGameOverScreen : GameOverScreen
     public Texture playButtonTex;
     private bool finished = false;
 
-    public TutorialGameOverScreen()
-    {
-    }
-
     public void Start()
     {
         base.Start();

@@ -15,10 +15,6 @@ public class WeeklyGameOverScreen : GameOverScreen
     private GUIStyle countStyle;
     private int personalWeeklyHighscore = -1;
 
-    public WeeklyGameOverScreen()
-    {
-    }
-
     public void Start()
     {
         base.Start();

@@ -26,10 +26,6 @@ namespace Assets.GalvaTix.scripts.level
         private bool initialized;
         private bool isDaily;
 
-        public LevelGenerator()
-        {
-        }
-
         public static LevelGenerator GetInstance()
         {
             return singleton;
