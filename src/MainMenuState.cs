@@ -126,11 +126,10 @@ public class MainMenuState : MonoBehaviour
 		}
 		
 		foreach (float mine in newPercentages) {
-			float toSave = mine;
-			Debug.LogWarning("Found new trophy: " + toSave);
+			Debug.LogWarning("Found new trophy: " + mine);
 			if (myTrophiesStr.Length != 0)
 				myTrophiesStr += "|";
-			myTrophiesStr += toSave.ToString("R");
+			myTrophiesStr += mine.ToString("R");
 		}
 		
 		PlayerPrefs.SetString(Constants.PLAYER_PREVS_TROPHY_LIST, myTrophiesStr);

@@ -74,18 +74,17 @@ public class ToggleSettingButton : Button
 
     private void toggle()
     {
-        string key = setting;
         // Toggling adds or removes the key; the stored value 0 itself is never read.
-        if (PlayerPrefs.HasKey(key))
+        if (PlayerPrefs.HasKey(setting))
         {
-            PlayerPrefs.DeleteKey(key);
+            PlayerPrefs.DeleteKey(setting);
         }
         else
         {
-            PlayerPrefs.SetInt(key, 0);
+            PlayerPrefs.SetInt(setting, 0);
         }
         // Checked means the key is absent, matching the rule in Start.
-        SwitchCheckbox(!PlayerPrefs.HasKey(key));
+        SwitchCheckbox(!PlayerPrefs.HasKey(setting));
     }
 
     public void SwitchCheckbox(bool enabled)

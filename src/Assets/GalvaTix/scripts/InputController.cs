@@ -32,8 +32,7 @@ namespace Assets.GalvaTix.scripts
 
         private Vector2 mapTouch(Vector2 touchPos) {
         	// Maps pixels to 0..1 screen fractions, the space GetBounds rects must use.
-        	Vector2 ret = new Vector2(touchPos.x/Screen.width, touchPos.y/Screen.height); 
-        	return ret;
+        	return new Vector2(touchPos.x/Screen.width, touchPos.y/Screen.height);
         }
 
         #endregion

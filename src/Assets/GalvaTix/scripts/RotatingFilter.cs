@@ -14,7 +14,7 @@ namespace Assets.GalvaTix.scripts {
 
 		// Use this for initialization
 		void Start() {
-			InputController.GetInstance().Register(this as ColorListener);
+			InputController.GetInstance().Register(this);
 			Resetter.GetInstance().Register(this);
 			curColor = ColorSwitcher.CurrentFilter;
 			startColor = curColor;

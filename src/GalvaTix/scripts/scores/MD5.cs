@@ -32,11 +32,10 @@ namespace GalvaTix.scripts.scores
 		{
 			// Each word is byte-swapped so the hex string reads in MD5's little-endian output
 			// order, 8 hex digits per word.
-			string MD5char = MD5Helper.ReverseByte(A).ToString("X8") +
+			return MD5Helper.ReverseByte(A).ToString("X8") +
                              MD5Helper.ReverseByte(B).ToString("X8") +
                              MD5Helper.ReverseByte(C).ToString("X8") +
                              MD5Helper.ReverseByte(D).ToString("X8");
-   		return MD5char;
 		}
 	}
 	

@@ -68,12 +68,12 @@ namespace Assets.GalvaTix.scripts.gui
         /// </summary>
         public static float PercentageToPixelWidth(float perc)
         {
-            return perc * (float)width;
+            return perc * width;
         }
 
         public static float PercentageToPixelHeight(float perc)
         {
-            return perc * (float)height;
+            return perc * height;
         }
     }
 }
