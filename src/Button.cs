@@ -1,10 +1,4 @@
 using UnityEngine;
-using Vector2 = UnityEngine.Vector2;
-using Color = UnityEngine.Color;
-using Rect = UnityEngine.Rect;
-using Screen = UnityEngine.Screen;
-using GUISkin = UnityEngine.GUISkin;
-using GUI = UnityEngine.GUI;
 using InputController = Assets.GalvaTix.scripts.InputController;
 using ScreenHelper = Assets.GalvaTix.scripts.gui.ScreenHelper;
 using TouchListener = Assets.GalvaTix.scripts.interfaces.TouchListener;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Color = UnityEngine.Color;
 using ColorSwitcher = Assets.GalvaTix.scripts.ColorSwitcher;
 using InputController = Assets.GalvaTix.scripts.InputController;
 

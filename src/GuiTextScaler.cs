@@ -1,5 +1,4 @@
 using UnityEngine;
-using RequireComponent = UnityEngine.RequireComponent;
 
 [RequireComponent(typeof(GUIText))]
 public class GuiTextScaler : MonoBehaviour

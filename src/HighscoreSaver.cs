@@ -277,6 +277,6 @@ public static class HighscoreSaver
 	}
 	private static string random(string r)
 	{
-		return r + "random=" + System.DateTime.Now.ToString("hhmmssffffff") + "&";
+		return r + "random=" + DateTime.Now.ToString("hhmmssffffff") + "&";
 	}
 }

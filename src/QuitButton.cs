@@ -16,13 +16,13 @@ public class QuitButton : Button,BlendPlane.BlendPlaneReadyListener,Resettable {
     base.Start();
     // Unregistered at start so touches only reach it after Update registers it on the active end
     // screen.
-    Assets.GalvaTix.scripts.InputController.GetInstance().Unregister(this);
+    InputController.GetInstance().Unregister(this);
     Resetter.GetInstance().Register(this);
 	}
 
   public void Reset(){
     MyFingerId = -1;
-    Assets.GalvaTix.scripts.InputController.GetInstance().Unregister(this);
+    InputController.GetInstance().Unregister(this);
     isRegistered = false;
   }
   

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Vector2 = UnityEngine.Vector2;
 
 using Resetter = Assets.GalvaTix.scripts.Resetter;
 using Resettable = Assets.GalvaTix.scripts.interfaces.Resettable;

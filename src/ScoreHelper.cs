@@ -37,7 +37,7 @@ public class ScoreHelper
             } else {
                 // The server percentage is a fraction parsed with the invariant culture so a
                 // comma-decimal locale still reads it; 0.873 becomes 87 after the int cast.
-                float percent = float.Parse(highscore.percentage, System.Globalization.CultureInfo.InvariantCulture)*100;
+                float percent = float.Parse(highscore.percentage, CultureInfo.InvariantCulture)*100;
                 scores.Add(new PlayerScore(highscore.name, int.Parse(highscore.score), (int)percent));
             }
         }

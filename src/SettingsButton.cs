@@ -1,8 +1,4 @@
 using UnityEngine;
-using Vector2 = UnityEngine.Vector2;
-using Color = UnityEngine.Color;
-using Rect = UnityEngine.Rect;
-using Screen = UnityEngine.Screen;
 
 public class SettingsButton : Button
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using RequireComponent = UnityEngine.RequireComponent;
 using ColorSwitcher = Assets.GalvaTix.scripts.ColorSwitcher;
 using Resettable = Assets.GalvaTix.scripts.interfaces.Resettable;
 using Resetter = Assets.GalvaTix.scripts.Resetter;
@@ -65,9 +64,9 @@ public class TutorialCheckpoint : MonoBehaviour, Resettable
    
     public void OnTriggerEnter2D(Collider2D col)
     {
-        if (col.GetComponent<Assets.GalvaTix.scripts.Player>() != null)
+        if (col.GetComponent<Player>() != null)
         {
-            p = col.GetComponent<Assets.GalvaTix.scripts.Player>();
+            p = col.GetComponent<Player>();
             // A dead player touching a checkpoint neither saves it nor finishes the tutorial.
             if (p.IsDead)
             {

@@ -9,7 +9,7 @@ namespace Assets.GalvaTix.scripts {
 	/// Runner: constant forward speed, two-stage jump, death on falling, frontal hit or standing
 	/// still.
 	/// </summary>
-	public class Player : MonoBehaviour, InputListener, JumpListener, Assets.GalvaTix.scripts.interfaces.Resettable {
+	public class Player : MonoBehaviour, InputListener, JumpListener, Resettable {
 
 		private const string LOG_PREFIX = "[Player] ";
 

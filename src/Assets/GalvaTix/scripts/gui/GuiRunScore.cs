@@ -1,9 +1,5 @@
 using UnityEngine;
-using GUILayout = UnityEngine.GUILayout;
-using Resetter = Assets.GalvaTix.scripts.Resetter;
-using Player = Assets.GalvaTix.scripts.Player;
 using Resettable = Assets.GalvaTix.scripts.interfaces.Resettable;
-using ScreenHelper = Assets.GalvaTix.scripts.gui.ScreenHelper;
 
 namespace Assets.GalvaTix.scripts.gui
 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Screen = UnityEngine.Screen;
-using InputController = Assets.GalvaTix.scripts.InputController;
 
 namespace Assets.GalvaTix.scripts.gui
 {
